@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Only holds the collisionObject reference; it has no per-frame behaviour.
+/// </summary>
+public class FlameParticle : MonoBehaviour
+{
+    public GameObject collisionObject;
+    
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// This component holds no behaviour: Start and Update are empty.
+/// </summary>
+public class LightningExplotion : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
