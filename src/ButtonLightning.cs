@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Fires lightning. It kills every enemy only while the room is still in its Normal state.
+/// Fires lightning. It kills every enemy only while the room is still in its None state.
 /// </summary>
 public class ButtonLightning : ButtonController
 {
@@ -45,8 +45,8 @@ public class ButtonLightning : ButtonController
             StartCoroutine(KillCourutineLightning());
             Singleton<HapticFeedbackController>.Instance.VibrateMedium();
             // Oil and Water switch the room state only once their spread finishes. A strike during
-            // a spread still counts as Normal.
-            if (levelBase.roomSituation == LevelBaseController.RoomSituation.Normal)
+            // a spread still counts as None.
+            if (levelBase.roomSituation == LevelBaseController.RoomSituation.None)
             {
                 Singleton<SoundController>.Instance.PlayAudio(clip, false, 1, 0f, 0.2f);
                 explotion.Play();

@@ -177,8 +177,8 @@ public class DeskController : Singleton<DeskController>
             // afterwards, so each set sends them once.
             if (isEnterFail)
             {
-                JoypacAnalyticsManager.Instance.LogEventByJoypac("Stage", "fail_level", (Singleton<GameController>.Instance.GetLevel() + 1).ToString() , "");
-                Joypac.GameLogic.JPSingletonMonoBehaviour<JoypacManager>.Instance.ImpressionLogEventByJoypac("Passlevel");
+                GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Stage", "fail_level", (Singleton<GameController>.Instance.GetLevel() + 1).ToString() , "");
+                Garvotro.GameLogic.JPSingletonMonoBehaviour<GarvotroManager>.Instance.ImpressionLogEventByGarvotro("Passlevel");
                 isEnterFail = false;
             }
             _uiController.OpenLoseScene();

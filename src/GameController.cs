@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Joypac;
-using Joypac.GameLogic;
+using Garvotro.GameLogic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -91,16 +90,16 @@ public class GameController : Singleton<GameController>
         if (autoStart)
         {
             StartGame();
-            JoypacAnalyticsManager.Instance.LogEventByJoypac("Basic", "pre_start", "pre_start");
+            GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Basic", "pre_start", "pre_start");
         }
     }
     public void StartGame()
     {
-        JoypacAnalyticsManager.Instance.LogEventToken("u06xfh");
+        GarvotroAnalyticsManager.Instance.LogEventToken("u06xfh");
         // Analytics are logged on every call, even when the call is rejected below. Level numbers
         // are sent 1-based.
-        JoypacAnalyticsManager.Instance.LogEventByJoypac("Stage", "enter_level", (GetLevel() + 1).ToString());
-        JoypacAnalyticsManager.Instance.LogEventByJoypac("Basic", "click", "Start");
+        GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Stage", "enter_level", (GetLevel() + 1).ToString());
+        GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Basic", "click", "Start");
         if (!isGameStarted)
         {
             {
@@ -108,7 +107,7 @@ public class GameController : Singleton<GameController>
                 isGameStarted = true;
                 Debug.Log(onStart);
                 // Asks for a review on the third level, once, guarded by a player-prefs flag.
-                if ((GetLevel() + 1) == 3 && JoypacUtils.IfFirstCheckPlayerPrefs("firstAppraise"))
+                if ((GetLevel() + 1) == 3 && GarvotroUtils.IfFirstCheckPlayerPrefs("firstAppraise"))
                     ReviewView.Show(true);
                 Singleton<DeskController>.Instance.isEnterFail = true;
             }
@@ -121,17 +120,17 @@ public class GameController : Singleton<GameController>
 
     public void CompleteGame()
     {
-        JoypacAnalyticsManager.Instance.LogEventByJoypac("Stage", "pass_level", (GetLevel() + 1).ToString());
+        GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Stage", "pass_level", (GetLevel() + 1).ToString());
         if ((GetLevel() + 1) == 10)
         {
-            JoypacAnalyticsManager.Instance.LogEventToken("3mjxyn");
+            GarvotroAnalyticsManager.Instance.LogEventToken("3mjxyn");
         }
 
         if (!adsDisabled)
         {
             // Completion is deferred to the ad callback. Until it fires, the game stays started
             // and the score is kept.
-            JPSingletonMonoBehaviour<JoypacManager>.Instance.PlayInterstitialAd("event", "Passlevel", () =>
+            JPSingletonMonoBehaviour<GarvotroManager>.Instance.PlayInterstitialAd("event", "Passlevel", () =>
             {
                 onComplete?.Invoke();
                 ResetScore();

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.Annotations;
 using UnityEngine;
-using USDKHelper;
 using UnityGame.Utility;
 
 public class GarvotroManager : Garvotro.GameLogic.JPSingletonMonoBehaviour<GarvotroManager>

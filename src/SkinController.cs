@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Joypac.GameLogic;
+using Garvotro.GameLogic;
 using UnityEngine.Events;
 using DG.Tweening;
 using GameAnalyticsSDK;
@@ -218,7 +218,7 @@ public class SkinController : Singleton<SkinController>
     {
         if(gameController.SpendMoney(gameController.GetGameData().skinPrice))
         {
-            JoypacAnalyticsManager.Instance.LogEventByJoypac("Stage", "click", "Coinskin", "");
+            GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Stage", "click", "Coinskin", "");
 
             SkinAward();
         }
@@ -230,7 +230,7 @@ public class SkinController : Singleton<SkinController>
         if (!gameController.adsDisabled)
         {
             // Take Ad
-            JoypacManager.Instance.PlayRewardAd("Videoskin", () =>
+            GarvotroManager.Instance.PlayRewardAd("Videoskin", () =>
             {
                 SkinAward();
 

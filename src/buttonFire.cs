@@ -133,7 +133,7 @@ public class buttonFire : ButtonController
 
         foreach (var button in levelBase.buttons)
         {
-            if (button.type == LevelBaseController.LevelButtons.ButtonType.Fire)
+            if (button.type == ButtonType.FIRE)
             {
                 _flameParticle = levelBase.GetComponentInChildren<FlameParticle>();
                 _fireAreaParticle = levelBase.GetComponentInChildren<FireAreaParticle>();

@@ -1,0 +1,49 @@
+// Stand-in for the phone's Java side (AndroidJavaClass, AndroidJavaObject, AndroidJavaRunnable).
+// The activity answers the channel from GAME_CHANNEL (default 1000, the development channel),
+// says no ad is loaded and no exit key exists, runs runOnUiThread, and logs every other call;
+// a Toast logs its text when shown.
+using System;
+
+namespace UnityEngine
+{
+    public delegate void AndroidJavaRunnable();
+
+    public class AndroidJavaObject
+    {
+        readonly string className;
+        readonly object[] state;
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; state = args; }
+
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])();
+            else if (className == "android.widget.Toast" && methodName == "show") Debug.Log("[Android] Toast: " + state[1]);
+            else Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (methodName == "reqeustChannelValue") return (T)(object)(Environment.GetEnvironmentVariable("GAME_CHANNEL") ?? "1000");
+            Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+            return default;
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        readonly string name;
+
+        public AndroidJavaClass(string className) : base(className) { name = className; }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            if (name == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+            if (name == "android.widget.Toast" && fieldName == "LENGTH_LONG") return (T)(object)1;
+            return default;
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args) =>
+            name == "android.widget.Toast" && methodName == "makeText" ? (T)(object)new AndroidJavaObject(name, args) : default;
+    }
+}
