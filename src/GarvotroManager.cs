@@ -34,9 +34,10 @@ public class GarvotroManager : Garvotro.GameLogic.JPSingletonMonoBehaviour<Garvo
     public void PlayRewardAd(string adsKey, Action completed)
     {
         Debug.Log($"PlayRewardAd");
-        // The game pauses only if Video returns true; both callback branches resume it, and only a
-        // true first argument runs completed.
-        if (SDK.Instance.Video(AReward.ADStructure((a, b) =>
+        // The game pauses while the video plays; both callback branches resume it, as does a video
+        // that does not start, and only a true first argument runs completed.
+        TimeScaler.Pause();
+        if (!SDK.Instance.Video(AReward.ADStructure((a, b) =>
         {
             if (a)
             {
@@ -49,7 +50,7 @@ public class GarvotroManager : Garvotro.GameLogic.JPSingletonMonoBehaviour<Garvo
             }
         }, AReward.ADtype.Vides, 0)))
         {
-            TimeScaler.Pause();
+            TimeScaler.Resume();
         }
     }
 

@@ -37,4 +37,15 @@ static class Play
     public static int Standing => Figures.Count(f => f.isAlive && !f.isShouldntKill);
     public static bool Shown(string name) => Find(name) != null;
     public static GameData Data => Get<GameController>().GetGameData();
+
+    /// <summary>What the game writes to standard output while the action runs.</summary>
+    public static string Log(Action action)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(old); }
+        return log.ToString();
+    }
 }
