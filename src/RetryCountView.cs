@@ -76,6 +76,11 @@ public class RetryCountView : MonoBehaviour
     public void OnRewardClick()
     {
         Debug.Log("On Reward click");
+        GarvotroManager.Instance.PlayRewardAd("Retry", () =>
+        {
+            s_callback?.Invoke();
+            Hide();
+        });
     }
 
     
