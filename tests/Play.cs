@@ -11,9 +11,11 @@ using Xunit;
 /// </summary>
 static class Play
 {
-    public static string NewData()
+    public static string NewData() => Launch(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+
+    /// <summary>A new launch on a phone whose data folder is dir; the running game ends first.</summary>
+    public static string Launch(string dir)
     {
-        var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         EngineHost.Reset(dir);
         UnityEngine.Random.InitState(7);
         GameAnalyticsSDK.GameAnalytics.Events.Clear();
