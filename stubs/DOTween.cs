@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): tweens move values over scaled game time each frame, with
 // the eases the game names (Linear, OutCubic and the default OutQuad), a delay, an id, and
 // OnStart/OnUpdate/OnComplete. A tween takes its start value when its delay ends, and dies with
-// its target. DOTween.To, Kill, Complete and the shortcuts the game calls.
+// its target; an exception in a callback is logged and ends the tween. DOTween.To, Kill,
+// Complete and the shortcuts the game calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -128,7 +129,11 @@ namespace DG.Tweening
             {
                 if (t.finished) continue;
                 if (t.target is UnityEngine.Object o && o == null) t.finished = true;
-                else t.Advance(dt);
+                else
+                {
+                    try { t.Advance(dt); }
+                    catch (Exception e) { t.finished = true; Debug.LogException(e); }
+                }
             }
             tweens.RemoveAll(t => t.finished);
         }
