@@ -52,6 +52,8 @@ public static class Scenes
         var sound = Obj("SoundController").Add<SoundController>(s => s.Clips = new List<AudioClip> { Clip("break 1"), Clip("break 2") });
         Obj("Channel 1", sound.transform).Add<AudioSource>();
         Obj("Channel 2", sound.transform).Add<AudioSource>();
+        // The UI starts before the skins, so it hears that every skin is unlocked.
+        var ui = Ui("Canvas", null).Add<UIController>(u => { u.clipFadeIn = Clip("fade in"); u.clipFadeOut = Clip("fade out"); });
         var skins = Obj("SkinController").Add<SkinController>(s => s.skinAwards = Awards.ToList());
         Desk();
         Obj("HapticFeedback").Add<HapticFeedbackController>();
@@ -61,7 +63,7 @@ public static class Scenes
         Obj("PhysicController").Add<PhysicController>();
         Obj("AdController").Add<DraroNorAdController>();
         Obj("UIButtonController").Add<UIButtonController>();
-        Canvas(game, sdk, skins);
+        Canvas(ui, sdk, skins);
     }
 
     static void Desk()
@@ -103,10 +105,9 @@ public static class Scenes
         });
     }
 
-    static void Canvas(GameController game, SDK sdk, SkinController skins)
+    static void Canvas(UIController ui, SDK sdk, SkinController skins)
     {
-        var canvas = Ui("Canvas", null).transform;
-        var ui = canvas.gameObject.Add<UIController>(u => { u.clipFadeIn = Clip("fade in"); u.clipFadeOut = Clip("fade out"); });
+        var canvas = ui.transform;
         var panel = canvas.gameObject.Add<SkinPanel>();
         Label("LevelText", canvas, "1").gameObject.Add<LevelText>();
         Label("MoneyText", canvas, "x0").gameObject.Add<MoneyText>();
