@@ -221,7 +221,6 @@ public static class Levels
         hammer.Add<Animator>();
         hammer.Add<HammerController>();
         var head = Obj("HammerHead", hammer.transform, 0, 4);
-        head.tag = "SmashMachine";
         head.Box(1, 1, 1);
         head.Add<HammerCollision>();
         var machine = Obj("PunchMachine", level.transform, -7, 0, -2).Add<PunchMachineController>();
