@@ -270,7 +270,7 @@ namespace UnityEngine
             var rot = rotation;
             var scale = lossyScale;
             bool was = gameObject.activeInHierarchy;
-            parentField?.children.Remove(this);
+            if (parentField != null) Runtime.Drop(parentField.children, this);
             parentField = p;
             p?.children.Add(this);
             if (worldPositionStays)

@@ -89,6 +89,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Removes by reference: Unity's equality makes every destroyed object equal.</summary>
+        internal static void Drop<T>(List<T> list, T item) where T : class => list.RemoveAll(x => ReferenceEquals(x, item));
+
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
         static IEnumerable<FieldInfo> SerializedFields(Type type)
@@ -368,21 +371,21 @@ namespace UnityEngine
             foreach (var mb in live)
                 if (mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable");
             foreach (var mb in live) Send(mb, "OnDestroy");
-            root.transform.parentField?.children.Remove(root.transform);
+            if (root.transform.parentField != null) Drop(root.transform.parentField.children, root.transform);
             root.transform.parentField = null;
             foreach (var g in all)
             {
                 foreach (var c in g.components.ToArray()) Forget(c);
                 g.destroyed = true;
-                objects.Remove(g);
+                Drop(objects, g);
             }
         }
 
         static void Forget(Component c)
         {
             c.destroyed = true;
-            if (!(c is Transform)) c.gameObject.components.Remove(c);
-            if (c is MonoBehaviour mb) { behaviours.Remove(mb); StopCoroutines(mb); }
+            if (!(c is Transform)) Drop(c.gameObject.components, c);
+            if (c is MonoBehaviour mb) { Drop(behaviours, mb); StopCoroutines(mb); }
         }
 
         // ---- the frame ----
@@ -423,11 +426,9 @@ namespace UnityEngine
             AudioSource.Advance(dt);
             SceneManagement.SceneManager.Advance();
             RunCoroutines(true);
-            foreach (var entry in destroyQueue.Where(e => e.time <= Time.time).ToArray())
-            {
-                destroyQueue.Remove(entry);
-                DestroyNow(entry.obj);
-            }
+            var due = destroyQueue.Where(e => e.time <= Time.time).ToArray();
+            destroyQueue.RemoveAll(e => e.time <= Time.time);
+            foreach (var entry in due) DestroyNow(entry.obj);
             Input.EndFrame();
         }
 
