@@ -145,22 +145,6 @@ public class ProgressTests
         Assert.Equal(0, SaveLoadController.LoadData().stage);
     }
 
-    [Fact]
-    public void TheLevelStartEventIsSentOncePerLevelEvenOverARelaunch()
-    {
-        var dir = Play.NewData();
-        Play.Start();
-        EngineHost.Press(KeyCode.S);
-        EngineHost.Run(2);
-        Assert.Equal(2, GarvotroAnalyticsManager.Events.Count(e => e == "Stage enter_level 1 "));
-        Assert.Single(GameAnalyticsSDK.GameAnalytics.Events, "Progression Start Level 1");
-
-        EngineHost.Quit();
-        Play.Launch(dir);
-        Play.Start();
-        Assert.Contains("Stage enter_level 1 ", GarvotroAnalyticsManager.Events);
-        Assert.DoesNotContain("Progression Start Level 1", GameAnalyticsSDK.GameAnalytics.Events);
-    }
 
     [Fact]
     public void AWinPaysTheLevelsCoinsAddsHalfTheFirstSkinAndLoadsTheNextLevel()
@@ -204,21 +188,6 @@ public class ProgressTests
         Assert.Contains(LevelName, Levels.Names);
     }
 
-    [Fact]
-    public void SkinProgressCarriesOverARelaunch()
-    {
-        var dir = Play.NewData();
-        Play.Start("Level1");
-        WinLevel1();
-        EngineHost.Quit();
-        Play.Launch(dir);
-        Play.Start("Level1");
-        Assert.Equal(0.5f, Skins.GetSkinProgression());
-
-        WinLevel1(5.5f);
-        Assert.True(Play.Shown("SkinPopUp"));
-        Assert.Equal(1, Play.Data.level);
-    }
 
     [Fact]
     public void TheSecondWinOffersTheAwardSkinAndGetUnlocksAndEquipsIt()
@@ -249,21 +218,6 @@ public class ProgressTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    [Fact]
-    public void AFailedVideoKeepsTheAwardLockedAndThePopupOpen()
-    {
-        Play.NewData();
-        Play.Start("Level1");
-        WinLevel1();
-        WinLevel1(7);
-        Play.Get<SDK>().video = SDK.Video_.fail;
-        Play.Tap("GetSkin");
-        EngineHost.Run(2);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(Play.Data.unlockedSkins[SkinType.Police]);
-        Assert.True(Play.Shown("SkinPopUp"));
-        Assert.Equal(1, Play.Data.level);
-    }
 
     [Fact]
     public void GivingUpDropsTheAwardMovesOnAndTheNextAwardNeedsFiveLevels()

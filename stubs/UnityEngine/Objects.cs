@@ -170,14 +170,10 @@ namespace UnityEngine
         public Transform transform => gameObjectField.transform;
         public override string name { get => gameObjectField.name; set => gameObjectField.name = value; }
         public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
-        public bool CompareTag(string other) => gameObjectField.CompareTag(other);
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
-        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObjectField.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -245,7 +241,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];

@@ -112,16 +112,12 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-
-        public int width { get; }
-        public int height { get; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     public class AudioClip : Object

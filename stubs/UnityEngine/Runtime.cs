@@ -393,8 +393,6 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             frame++;
-            Time.frameCount = frame;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             float scaled = dt * Time.timeScale;
             fixedAccumulator += scaled;
