@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement: build-index scenes that the host registers as
-// building callbacks. Loading drops the old scene's objects, all but DontDestroyOnLoad ones.
+// building callbacks. Loading (logged) drops the old scene's objects, all but DontDestroyOnLoad ones.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,6 +45,7 @@ namespace UnityEngine.SceneManagement
         {
             Runtime.Clear(false);
             active = index;
+            Debug.Log("[Scene] " + index + " loads");
             Runtime.building++;
             try { scenes[index](); }
             finally { Runtime.EndBuilding(); }
