@@ -43,13 +43,15 @@ namespace UnityEngine
 
         public static void LoadScene(int buildIndex) => SceneManager.Load(buildIndex);
 
-        /// <summary>One frame, as long as the target frame rate gives (30 fps unless set).</summary>
-        public static void Frame() => Runtime.Frame(1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30));
+        static float FrameTime => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 
+        /// <summary>One frame, as long as the target frame rate gives (30 fps unless set).</summary>
+        public static void Frame() => Runtime.Frame(FrameTime);
+
+        /// <summary>Frames until the game seconds are run, to the nearest frame.</summary>
         public static void Run(float seconds)
         {
-            float end = Time.realtimeSinceStartup + seconds - 1e-4f;
-            while (Time.realtimeSinceStartup < end) Frame();
+            for (float run = 0, dt = FrameTime; run < seconds - dt / 2; run += dt, dt = FrameTime) Runtime.Frame(dt);
         }
 
         /// <summary>A UI Button's onClick where the object has one (active and enabled), else OnMouseDown and OnMouseUp.</summary>
@@ -104,6 +106,8 @@ namespace UnityEngine
             Debug.errors.Clear();
             AudioListener.pause = false;
             Time.timeScale = 1f;
+            Time.time = Time.realtimeSinceStartup = 0;
+            Runtime.fixedAccumulator = 0;
             Application.targetFrameRate = -1;
             Environment.SetEnvironmentVariable("GAME_DATA", dataPath);
         }

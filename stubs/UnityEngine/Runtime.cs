@@ -42,7 +42,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
         internal static int building, frame;
-        static float fixedAccumulator;
+        internal static float fixedAccumulator;
 
         // ---- components and activation ----
 
