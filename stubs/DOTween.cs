@@ -93,10 +93,13 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            Float(null, duration, () => getter(), v => setter(v), endValue);
+
+        internal static Tweener Float(object target, float duration, Func<float> get, Action<float> set, float end)
         {
             float start = 0;
-            return new Tweener(null, duration, () => start = getter(), t => setter(start + (endValue - start) * t));
+            return new Tweener(target, duration, () => start = get(), t => set(start + (end - start) * t));
         }
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
@@ -149,26 +152,20 @@ namespace DG.Tweening
             return new Tweener(target, duration, () => start = get(), t => set(start + (end - start) * t));
         }
 
-        static Tweener Axis(Transform target, float duration, Func<float> get, Action<float> set, float end)
-        {
-            float start = 0;
-            return new Tweener(target, duration, () => start = get(), t => set(start + (end - start) * t));
-        }
-
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Vector(target, duration, () => target.position, v => target.position = v, endValue);
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
-            Axis(target, duration, () => target.localPosition.y, y => { var p = target.localPosition; p.y = y; target.localPosition = p; }, endValue);
+            DOTween.Float(target, duration, () => target.localPosition.y, y => { var p = target.localPosition; p.y = y; target.localPosition = p; }, endValue);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, duration, () => target.localScale, v => target.localScale = v, endValue);
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration) =>
-            Axis(target, duration, () => target.localScale.x, x => { var s = target.localScale; s.x = x; target.localScale = s; }, endValue);
+            DOTween.Float(target, duration, () => target.localScale.x, x => { var s = target.localScale; s.x = x; target.localScale = s; }, endValue);
 
         public static Tweener DOScaleZ(this Transform target, float endValue, float duration) =>
-            Axis(target, duration, () => target.localScale.z, z => { var s = target.localScale; s.z = z; target.localScale = s; }, endValue);
+            DOTween.Float(target, duration, () => target.localScale.z, z => { var s = target.localScale; s.z = z; target.localScale = s; }, endValue);
 
         public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration)
         {
@@ -177,11 +174,8 @@ namespace DG.Tweening
                 t => target.rotation = Quaternion.Lerp(start, end, t));
         }
 
-        public static Tweener DOFade(this Material target, float endValue, float duration)
-        {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.color.a, t => { var c = target.color; c.a = start + (endValue - start) * t; target.color = c; });
-        }
+        public static Tweener DOFade(this Material target, float endValue, float duration) =>
+            DOTween.Float(target, duration, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue);
     }
 
     public static class ShortcutExtensions46
@@ -192,10 +186,7 @@ namespace DG.Tweening
             return new Tweener(target, duration, () => start = target.sizeDelta, t => target.sizeDelta = start + (endValue - start) * t);
         }
 
-        public static Tweener DOFade(this Image target, float endValue, float duration)
-        {
-            float start = 0;
-            return new Tweener(target, duration, () => start = target.color.a, t => { var c = target.color; c.a = start + (endValue - start) * t; target.color = c; });
-        }
+        public static Tweener DOFade(this Image target, float endValue, float duration) =>
+            DOTween.Float(target, duration, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue);
     }
 }

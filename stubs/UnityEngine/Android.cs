@@ -10,7 +10,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        readonly string className;
+        protected readonly string className;
         readonly object[] state;
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; state = args; }
@@ -32,18 +32,16 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        readonly string name;
-
-        public AndroidJavaClass(string className) : base(className) { name = className; }
+        public AndroidJavaClass(string className) : base(className) { }
 
         public T GetStatic<T>(string fieldName)
         {
-            if (name == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
-            if (name == "android.widget.Toast" && fieldName == "LENGTH_LONG") return (T)(object)1;
+            if (className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
+            if (className == "android.widget.Toast" && fieldName == "LENGTH_LONG") return (T)(object)1;
             return default;
         }
 
         public T CallStatic<T>(string methodName, params object[] args) =>
-            name == "android.widget.Toast" && methodName == "makeText" ? (T)(object)new AndroidJavaObject(name, args) : default;
+            className == "android.widget.Toast" && methodName == "makeText" ? (T)(object)new AndroidJavaObject(className, args) : default;
     }
 }

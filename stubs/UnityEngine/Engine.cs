@@ -138,23 +138,21 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static readonly List<Touch> touches = new List<Touch>();
-        internal static bool mouseDown, mouseHeld, mouseUp;
-
-        public static Vector3 mousePosition { get; internal set; }
+        // The phone has no mouse: the host's taps reach the scripts as OnMouseDown and OnMouseUp.
+        public static Vector3 mousePosition => Vector3.zero;
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
 
         internal static void EndFrame()
         {
             down.Clear();
             up.Clear();
             touches.Clear();
-            mouseDown = mouseUp = false;
         }
     }
 

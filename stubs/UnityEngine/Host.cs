@@ -29,8 +29,8 @@ namespace UnityEngine
             foreach (var go in root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject))
             {
                 go.isAsset = true;
-                Runtime.objects.Remove(go);
-                foreach (var mb in go.components.OfType<MonoBehaviour>()) { Runtime.behaviours.Remove(mb); Runtime.pendingAwake.Remove(mb); }
+                Runtime.Drop(Runtime.objects, go);
+                foreach (var mb in go.components.OfType<MonoBehaviour>()) { Runtime.Drop(Runtime.behaviours, mb); Runtime.Drop(Runtime.pendingAwake, mb); }
             }
             Runtime.EndBuilding();
             if (path != null) Register(path, root);
