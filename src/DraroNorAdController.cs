@@ -13,7 +13,7 @@ public class DraroNorAdController : Singleton<DraroNorAdController>
 
     public void PlayRewardedAd()
     {
-        GarvotroManager.Instance.PlayRewardAd("Passlevel", playerReward);
+        playerReward();
     }
 
     /// <summary>

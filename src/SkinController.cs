@@ -165,6 +165,7 @@ public class SkinController : Singleton<SkinController>
         skinRewardLevelCount = StaticOnlineParams.online_SkinRewardLevelCount;
 
         currentSkinProgression = 0;
+        gameData.currentSkinProgression = 0;
 
         gameData.currentSkinOnProgress = SkinType.Default;
 

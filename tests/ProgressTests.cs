@@ -220,6 +220,24 @@ public class ProgressTests
 
 
     [Fact]
+    public void AClaimedSkinsProgressIsSavedEmptySoARestartedGameNeedsTheLevelsAgain()
+    {
+        var dir = Play.NewData();
+        Play.Start("Level1");
+        WinLevel1();
+        WinLevel1(7);
+        Play.Tap("GetSkin");
+        EngineHost.Run(2);
+        EngineHost.Quit();
+
+        Play.Launch(dir);
+        Play.Start("Level1");
+        WinLevel1(5.5f);
+        Assert.False(Play.Shown("SkinPopUp"));
+        Assert.Equal(0.2f, Skins.GetSkinProgression(), 4);
+    }
+
+    [Fact]
     public void GivingUpDropsTheAwardMovesOnAndTheNextAwardNeedsFiveLevels()
     {
         Play.NewData();

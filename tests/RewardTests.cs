@@ -4,12 +4,16 @@ using Xunit;
 public class RewardTests
 {
     [Fact]
-    public void TheAdControllersRewardedAdPassesTheLevel()
+    public void TheAdControllersRewardedAdPlaysOneVideoAndPassesTheLevel()
     {
         Play.NewData();
         Play.Start();
-        Play.Get<DraroNorAdController>().PlayRewardedAd();
-        EngineHost.Run(5);
+        var log = Play.Log(() =>
+        {
+            Play.Get<DraroNorAdController>().PlayRewardedAd();
+            EngineHost.Run(5);
+        });
+        Assert.Single(log.Split('\n'), line => line.Contains("PlayRewardAd"));
         Assert.Equal(1, Play.Data.level);
     }
 
