@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays Unity's part: loads the loading scene, then turns typed lines into game time, taps, keys
-/// and Android messages. Lines: tap NAME, key KEY, wait SECONDS, send NAME METHOD TEXT, screen, quit.
+/// and Android messages. Lines: tap NAME, key KEY, wait SECONDS, send NAME METHOD TEXT, pause, screen,
+/// quit.
 /// </summary>
 public static class Program
 {
@@ -36,6 +37,9 @@ public static class Program
                 case "send":
                     var parts = rest.Split(' ', 3);
                     GameObject.Find(parts[0])?.SendMessage(parts[1], parts.Length > 2 ? parts[2] : "");
+                    break;
+                case "pause":
+                    EngineHost.Pause(true);
                     break;
                 case "screen":
                     Console.Write(Screen());

@@ -18,6 +18,13 @@ public class SdkTests
         finally { Environment.SetEnvironmentVariable("GAME_CHANNEL", null); }
     }
 
+    static void OnPhone(string phone, Action test)
+    {
+        Environment.SetEnvironmentVariable("GAME_PHONE", phone);
+        try { test(); }
+        finally { Environment.SetEnvironmentVariable("GAME_PHONE", null); }
+    }
+
     static void OpenSettings()
     {
         Play.Tap("Settings");
@@ -264,6 +271,43 @@ public class SdkTests
         var log = Play.Log(() => EngineHost.Press(KeyCode.Escape));
         Assert.Contains("Application.Quit", log);
         Assert.DoesNotContain(ToActivity, log);
+    }
+
+    [Fact]
+    public void EscapeOpensThePhonesExitDialogWhenItHasOne()
+    {
+        OnPhone("exit", () =>
+        {
+            Play.NewData();
+            Play.Start();
+            var log = Play.Log(() => EngineHost.Press(KeyCode.Escape));
+            Assert.Contains(ToActivity + "(8, )", log);
+            Assert.DoesNotContain("Application.Quit", log);
+        });
+    }
+
+    [Fact]
+    public void OnOppoWithAVideoLoadedPassLevelWaitsForThePhonesAnswer()
+    {
+        OnPhone("ads", () => OnChannel("1007", () =>
+        {
+            Play.NewData();
+            Play.Start("Level3");
+            Play.Tap("WaterButton");
+            EngineHost.Run(2.5f);
+            Play.Tap("LightningButton");
+            EngineHost.Run(5);
+            Assert.Contains(ToActivity + "(5, )", Play.Log(() => Play.Tap("PassLevel")));
+            EngineHost.Run(5);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(0, Play.Data.level);
+
+            GameObject.Find("MarReceive").SendMessage("recieveMessageFromAndroid", "{\"type\":7,\"msg\":\"1\"}");
+            EngineHost.Run(5);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(1, Play.Data.level);
+            Assert.Empty(EngineHost.Errors);
+        }));
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the phone's Java side (AndroidJavaClass, AndroidJavaObject, AndroidJavaRunnable).
 // The activity answers the channel from GAME_CHANNEL (default 1000, the development channel),
-// says no ad is loaded and no exit key exists, runs runOnUiThread, and logs every other call;
-// a Toast logs its text when shown.
+// says from GAME_PHONE whether ads are loaded ("ads") and the phone has its own exit dialog
+// ("exit"), both no when unset, runs runOnUiThread, and logs every other call; a Toast logs its
+// text when shown.
 using System;
 
 namespace UnityEngine
@@ -25,6 +26,9 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             if (methodName == "reqeustChannelValue") return (T)(object)(Environment.GetEnvironmentVariable("GAME_CHANNEL") ?? "1000");
+            var phone = Environment.GetEnvironmentVariable("GAME_PHONE") ?? "";
+            if (methodName is "getVideoFlag" or "getIntersFlag" or "getBigNativeFlag") return (T)(object)phone.Contains("ads");
+            if (methodName == "isSupportExit") return (T)(object)phone.Contains("exit");
             Debug.Log("[Android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
             return default;
         }
