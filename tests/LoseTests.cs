@@ -4,7 +4,7 @@ using Xunit;
 public class LoseTests
 {
     /// <summary>Water, then lightning in the wet room: one figure goes down and two stand.</summary>
-    static void LoseLevel3()
+    internal static void LoseLevel3()
     {
         Play.NewData();
         Play.Start("Level3");

@@ -11,19 +11,16 @@ public class SdkTests
 {
     const string ToActivity = "[Android] com.unity3d.player.UnityPlayerActivity.ReciveMessageFromUnity";
 
-    static void OnChannel(string channel, Action test)
+    /// <summary>Runs the test with the phone setting variable at value, and unsets it after.</summary>
+    static void With(string variable, string value, Action test)
     {
-        Environment.SetEnvironmentVariable("GAME_CHANNEL", channel);
+        Environment.SetEnvironmentVariable(variable, value);
         try { test(); }
-        finally { Environment.SetEnvironmentVariable("GAME_CHANNEL", null); }
+        finally { Environment.SetEnvironmentVariable(variable, null); }
     }
 
-    static void OnPhone(string phone, Action test)
-    {
-        Environment.SetEnvironmentVariable("GAME_PHONE", phone);
-        try { test(); }
-        finally { Environment.SetEnvironmentVariable("GAME_PHONE", null); }
-    }
+    static void OnChannel(string channel, Action test) => With("GAME_CHANNEL", channel, test);
+    static void OnPhone(string phone, Action test) => With("GAME_PHONE", phone, test);
 
     static void OpenSettings()
     {
@@ -291,11 +288,7 @@ public class SdkTests
     {
         OnPhone("ads", () => OnChannel("1007", () =>
         {
-            Play.NewData();
-            Play.Start("Level3");
-            Play.Tap("WaterButton");
-            EngineHost.Run(2.5f);
-            Play.Tap("LightningButton");
+            LoseTests.LoseLevel3();
             EngineHost.Run(5);
             Assert.Contains(ToActivity + "(5, )", Play.Log(() => Play.Tap("PassLevel")));
             EngineHost.Run(5);
