@@ -161,7 +161,7 @@ public static class Scenes
 
         var shop = Button("Shop", canvas, null, panel, nameof(SkinPanel.OpenPanel));
         Picture("Exclamation", shop.transform).gameObject.Add<ExclamationMark>();
-        panel.skinPanel = Picture("SkinPanel", canvas).gameObject;
+        panel.skinPanel = Picture("SkinPanel", canvas, false).gameObject;
         var grey = Material("Greyscale");
         foreach (SkinType type in System.Enum.GetValues(typeof(SkinType)))
         {

@@ -36,6 +36,7 @@ public class BlackholeController : MonoBehaviour
     {
         if(isActivated)
         {
+            isActivated = false;
             missile.transform.DOMove(hole.transform.position, 0.5f).OnComplete(() => {
                missile.SetActive(false);
                hole.transform.DOScale(Vector3.one, 0.6f).OnComplete(() => {

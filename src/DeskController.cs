@@ -114,6 +114,8 @@ public class DeskController : Singleton<DeskController>
         {
             if (button.type == buttonType)
             {
+                // The lose check starts once for the slot, however many hatch pieces close.
+                bool loseCheckStarted = false;
                 foreach (var hatch in deskPosition[button.buttonPlace].piece)
                 {
                     buttonObj.transform.DOLocalMoveY(buttonObj.onStartY, 0.5f)
@@ -123,10 +125,11 @@ public class DeskController : Singleton<DeskController>
                                 buttonObj.closeSpeed).OnComplete(() =>
                             {
                                 buttonsCanToucheable = true;
-                                if (_uiController.buttonCount > 0)
+                                if (_uiController.buttonCount > 0 || loseCheckStarted)
                                 {
                                     return;
                                 }
+                                loseCheckStarted = true;
                                 StartCoroutine(CheckLevelWait(Singleton<GameController>.Instance.GetLevel()));
                             });
                         });

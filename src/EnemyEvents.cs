@@ -155,19 +155,19 @@ public class EnemyEvents : MonoBehaviour
            // least two entries.
            var targetPos = new Vector3( walkPoints[0].position.x,transform.position.y,walkPoints[0].position.z);
            var ToGoBack = new Vector3( walkPoints[1].position.x,transform.position.y,walkPoints[1].position.z);
-           // The shared id lets StopWalkingTween kill every patrol tween at once. Each leg takes 3
+           // The figure's own id lets StopWalkingTween kill its patrol tweens at once. Each leg takes 3
            // s, and finishing the return leg calls this method again, so the loop runs while the
            // state stays WalkingTwoPoint.
-           transform.DOLookAt(targetPos,0.4f).SetId("WalkTwoPoint");
+           transform.DOLookAt(targetPos,0.4f).SetId(this);
            
-           transform.DOMove(targetPos, 3f).SetDelay(0.2f).SetEase(Ease.Linear).SetId("WalkTwoPoint").OnStart(
+           transform.DOMove(targetPos, 3f).SetDelay(0.2f).SetEase(Ease.Linear).SetId(this).OnStart(
                () =>
                {
                    anim.SetTrigger("Walk");
                }).OnComplete(() =>
                {
-                   transform.DOLookAt(ToGoBack,0.4f).SetId("WalkTwoPoint");
-                   transform.DOMove(ToGoBack, 3f).SetEase(Ease.Linear).SetId("WalkTwoPoint").OnComplete(() =>
+                   transform.DOLookAt(ToGoBack,0.4f).SetId(this);
+                   transform.DOMove(ToGoBack, 3f).SetEase(Ease.Linear).SetId(this).OnComplete(() =>
                    {
                        WalkTwoPoint();
                    });
@@ -262,17 +262,19 @@ public class EnemyEvents : MonoBehaviour
 
     public void StopWalkingTween()
     {
-        DOTween.Kill("WalkTwoPoint");
+        DOTween.Kill(this);
     }
 
     /// <summary>
-    /// The death is reported to EnemyController before ragdoll physics and colliders are turned on.
+    /// The death is reported to EnemyController before ragdoll physics and colliders are turned on;
+    /// then the figure's patrol stops.
     /// </summary>
     public void KillAvatar()
     {
         _enemyController.KillAnEnemy(gameObject.GetComponent<EnemyEvents>());
         _ragdollController.SetRagdoll(true, gameObject);
         _ragdollController.SetColliders(true, gameObject);
+        StopWalkingTween();
     }
 
     public void OnCollisionEnter(Collision col)
@@ -339,7 +341,7 @@ public class EnemyEvents : MonoBehaviour
             {
                 KillAvatar();
                 _ragdollController.UpwardForceForAllParts(gameObject, 30f);
-                // Without this, patrol tweens would keep dragging the ragdoll along.
+                // KillAvatar has already stopped the patrol tweens that would drag the ragdoll along.
                 StopWalkingTween();
             }
         }

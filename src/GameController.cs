@@ -71,6 +71,8 @@ public class GameController : Singleton<GameController>
             if (clearDataForOldVersions && gameData.version != Application.version)
             {
                 gameData = new GameData();
+                gameData.version = Application.version;
+                CreateSkinDictionary();
             }
         }
     }
@@ -322,6 +324,8 @@ public class GameController : Singleton<GameController>
     {
         ClearSaveData();
         gameData = new GameData();
+        gameData.version = Application.version;
+        CreateSkinDictionary();
         SaveGame();
     }
     public int GetMoneyPerLevel()

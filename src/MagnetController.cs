@@ -13,7 +13,8 @@ public class MagnetController : MonoBehaviour
     void Start()
     {
         levelController = Singleton<LevelController>.Request();
-        // The metal list is rebuilt every time a level finishes loading.
+        // The metal list is built now and rebuilt every time a level finishes loading.
+        GetMetalsOnLevel();
         levelController.onLevelLoaded.AddListener(GetMetalsOnLevel);
     }
 

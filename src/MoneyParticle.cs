@@ -23,6 +23,7 @@ public class MoneyParticle : MonoBehaviour
     public Vector2 burstDuration, moveDuration;
 
     public int activeParticles { get; private set; } = 0;
+    private readonly List<RectTransform> particles = new List<RectTransform>();
     public void Start()
     {
         // Caches the pivot's world position once, so moving aimPivot after Start does not move the
@@ -46,12 +47,13 @@ public class MoneyParticle : MonoBehaviour
 
     public void burst(int numberOfParticle, Vector2 source)
     {
-        // A new pool is built on every call and its objects are only deactivated on arrival, never
-        // reused or destroyed.
-        var pool = new List<RectTransform>();
+        // The pool takes the particles that have landed and are hidden, and adds new ones only
+        // for what is missing.
+        var pool = particles.FindAll(particle => !particle.gameObject.activeSelf);
         while (pool.Count < numberOfParticle)
         {
             addParticle(pool);
+            particles.Add(pool[pool.Count - 1]);
         }
         
         for (var i = 0; i < numberOfParticle; i++)
@@ -85,9 +87,8 @@ public class MoneyParticle : MonoBehaviour
                 }).
                 OnComplete(() => pool[exitIndex].DOMove(aimPoint, moveDur).SetEase(Ease.Linear).OnComplete(()=>
                 {
-                    // Completion fires when the last-created particle lands, not when the last one
-                    // to arrive lands, since flight times vary.
-                    if (exitIndex == numberOfParticle - 1)
+                    // Completion fires when the last particle still flying lands.
+                    if (activeParticles == 1)
                     {
                         onParticleCompleted.Invoke();
                     }

@@ -176,11 +176,12 @@ public class SkinController : Singleton<SkinController>
         // Refetches game data in case the cached copy has no unlock table yet.
         if (gameData.unlockedSkins == null) gameData = gameController.GetGameData();
 
-        // Skips awards the player already owns by recursing; each pass works on skinAwards[0], so
-        // it only moves on if that entry was removed elsewhere.
+        // Skips awards the player already owns by dropping them from the queue and recursing on
+        // the next one; an emptied queue marks every skin unlocked.
         if (currentSkinOnProgress == SkinType.Default || gameData.unlockedSkins[currentSkinOnProgress])
         {
-            if (skinAwards.Count > 0) SkinProgressionComplete();
+            skinAwards.RemoveAt(0);
+            SkinProgressionComplete();
         }
 
         Singleton<UIController>.Instance.skinProgression = 0;

@@ -16,9 +16,8 @@ public class SkinPanel : Singleton<SkinPanel>
         // selected.
         skinButtons = new List<SkinButton>();
 
-        // Only finds buttons under skinPanel; GetComponentsInChildren skips inactive children by
-        // default.
-        skinButtons.AddRange(skinPanel.GetComponentsInChildren<SkinButton>());
+        // Finds the buttons under skinPanel, also while the panel is closed.
+        skinButtons.AddRange(skinPanel.GetComponentsInChildren<SkinButton>(true));
 
         foreach (var button in skinButtons)
         {

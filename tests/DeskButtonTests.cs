@@ -127,6 +127,20 @@ public class DeskButtonTests
     }
 
     [Fact]
+    public void AMagnetThatIsOnFromItsFirstFramePullsTheMetalAtOnce()
+    {
+        Play.NewData();
+        Play.Start("Level5");
+        var magnet = new GameObject("Magnet 2").AddComponent<MagnetController>();
+        magnet._levelBaseController = Play.Get<LevelBaseController>();
+        magnet.speed = 1;
+        magnet.isMagnetic = true;
+        EngineHost.Frame();
+        Assert.Empty(EngineHost.Errors);
+        Assert.NotEqual(Vector3.zero, Play.Find("Metal 1").GetComponent<Rigidbody>().velocity);
+    }
+
+    [Fact]
     public void TheMagnetPullsTheKillerMetalThroughTheGatheredFigures()
     {
         Play.NewData();

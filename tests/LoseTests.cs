@@ -19,9 +19,10 @@ public class LoseTests
         LoseLevel3();
         EngineHost.Run(3.5f);
         Assert.False(Play.Shown("LoseScreen"));
-        EngineHost.Run(1);
+        var log = Play.Log(() => EngineHost.Run(1));
         Assert.True(Play.Shown("LoseScreen"));
         Assert.Equal(2, Play.Standing);
+        Assert.Single(log.Split('\n'), line => line.Contains("[Haptic] Failure"));
     }
 
     [Fact]

@@ -104,6 +104,7 @@ public class ProgressTests
         Play.Start();
         EngineHost.Press(KeyCode.D);
         EngineHost.Run(2);
+        Play.Tap("Shop");
         Play.Tap("BuyWithVideo");
         var bought = Play.Data.currentSkin;
         Assert.NotEqual(SkinType.Default, bought);
@@ -120,6 +121,8 @@ public class ProgressTests
         Assert.Equal("Level2", LevelName);
         Assert.Equal("2", Text("LevelText"));
         Assert.True(Wear(bought));
+        Play.Tap("Shop");
+        EngineHost.Frame();
         Assert.True(Play.Find("Skin " + bought).GetComponent<Button>().enabled);
         Assert.Empty(EngineHost.Errors);
     }
@@ -129,6 +132,8 @@ public class ProgressTests
     {
         Play.NewData();
         Play.Start();
+        Play.Tap("Shop");
+        EngineHost.Frame();
         Play.Tap("BuyWithVideo");
         var bought = Play.Data.currentSkin;
         Assert.NotEqual(bought, SaveLoadController.LoadData()?.currentSkin);
@@ -258,6 +263,19 @@ public class ProgressTests
     }
 
     [Fact]
+    public void AnAwardThePlayerAlreadyOwnsIsSkippedForTheNextOne()
+    {
+        Play.NewData();
+        Play.Start("Level1");
+        WinLevel1();
+        WinLevel1(7);
+        Play.Data.unlockedSkins[SkinType.Cowboy] = true;
+        Play.Tap("GiveUp");
+        Assert.Equal(new[] { SkinType.Ninja, SkinType.Robot }, Play.Data.skinAwards);
+        Assert.Equal(SkinType.Ninja, Skins.currentSkinOnProgress);
+    }
+
+    [Fact]
     public void TheShopEquipsUnlockedSkinsAndTheDeskIgnoresTapsWhileItIsOpen()
     {
         Play.NewData();
@@ -296,6 +314,7 @@ public class ProgressTests
         Play.Get<GameController>().AddMoney(200);
         Assert.True(mark.enabled);
 
+        Play.Tap("Shop");
         Play.Tap("BuyWithCoins");
         Assert.Equal(0, Play.Data.money);
         Assert.Equal(300, Play.Data.skinPrice);
@@ -318,6 +337,7 @@ public class ProgressTests
     {
         Play.NewData();
         Play.Start();
+        Play.Tap("Shop");
         Play.Get<SDK>().video = SDK.Video_.fail;
         Play.Tap("BuyWithVideo");
         Assert.Equal(1f, Time.timeScale);
@@ -338,6 +358,7 @@ public class ProgressTests
     {
         var dir = Play.NewData();
         Play.Start();
+        Play.Tap("Shop");
         for (int i = 0; i < 3; i++) Play.Tap("BuyWithVideo");
         Assert.True(Play.Shown("BuyWithCoins"));
         Play.Tap("BuyWithVideo");
@@ -349,6 +370,8 @@ public class ProgressTests
         EngineHost.Quit();
         Play.Launch(dir);
         Play.Start();
+        Play.Tap("Shop");
+        Assert.True(Play.Shown("SkinPanel"));
         Assert.False(Play.Shown("BuyWithCoins"));
         Assert.False(Play.Shown("BuyWithVideo"));
         Assert.Empty(EngineHost.Errors);

@@ -32,6 +32,27 @@ public class SaveTests
     }
 
     [Fact]
+    public void DataMadeAnewForAnOldVersionsSaveOrAResetHasTheSkinTableAndTheVersion()
+    {
+        Play.NewData();
+        SaveLoadController.SaveData(new GameData { version = "0.9", level = 4 });
+        var holder = new GameObject("GameController");
+        holder.SetActive(false);
+        var game = holder.AddComponent<GameController>();
+        game.clearDataForOldVersions = true;
+        holder.SetActive(true);
+        Assert.Equal(0, game.GetLevel());
+        Assert.Equal(Application.version, game.GetGameData().version);
+        Assert.True(game.IsSkinUnlocked(SkinType.Default));
+
+        game.GetGameData().level = 4;
+        game.CreateNewGameData();
+        Assert.Equal(0, SaveLoadController.LoadData().level);
+        Assert.Equal(Application.version, game.GetGameData().version);
+        Assert.False(game.IsSkinUnlocked(SkinType.Police));
+    }
+
+    [Fact]
     public void ASaveHoldingATypeOutsideTheGameOrNoDataIsRefused()
     {
         Play.NewData();

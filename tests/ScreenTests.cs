@@ -397,6 +397,10 @@ public class ScreenTests
         Assert.All(particles, p => Assert.True(Vector3.Distance(p.position, Play.Find("MoneyIcon").transform.position) < 0.01f));
         coins.onPartcileArrived.Invoke();
         Assert.Equal(12, arrived);
+
+        coins.burst(4, Vector2.zero);
+        EngineHost.Run(1.5f);
+        Assert.Equal(12, coins.GetComponentsInChildren<Transform>(true).Count(t => t.name == "Particle"));
     }
 
     [Fact]

@@ -18,6 +18,7 @@ public class TrapTests
             Near(Vector3.zero, figure.transform.localScale);
         }
         Assert.True(Figure("VIP").isAlive);
+        Assert.Equal(0, DG.Tweening.DOTween.Kill(Play.Get<BlackholeController>().missile.transform));
         EngineHost.Run(1);
         Assert.True(Play.Shown("WinScreen"));
     }
@@ -259,6 +260,14 @@ public class TrapTests
             Assert.InRange(p.Value.Max(), 3.9f, 4.01f);
             Assert.Equal(0f, p.Key.transform.position.x, 3);
         });
+
+        var hammer = new GameObject("Hammer").AddComponent<HammerCollision>().gameObject.AddComponent<BoxCollider>();
+        Figure("Figure 1").OnCollisionEnter(new Collision(hammer));
+        var down = Figure("Figure 1").transform.position;
+        var walking = Figure("Figure 2").transform.position;
+        EngineHost.Run(1);
+        Assert.Equal(down, Figure("Figure 1").transform.position);
+        Assert.NotEqual(walking, Figure("Figure 2").transform.position);
     }
 
     static EnemyEvents Figure(string name) => Play.Figures.Single(f => f.name == name);
