@@ -75,7 +75,6 @@ public class BombController : MonoBehaviour
         {
             col.isTrigger = true;
         }
-        this.gameObject.GetComponent<Rigidbody>().isKinematic = true;
         foreach (MeshRenderer item in CloseRendererList)
         {
             item.enabled = false;
@@ -84,6 +83,8 @@ public class BombController : MonoBehaviour
         {
             item.isKinematic = false;
         }
+        // Set after the loop, which also takes the bomb's own body.
+        this.gameObject.GetComponent<Rigidbody>().isKinematic = true;
 
     }
     IEnumerator ChainReaction(Collider col)

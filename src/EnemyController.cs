@@ -209,9 +209,9 @@ public class EnemyController : Singleton<EnemyController>
             enemy.GetComponent<Rigidbody>().isKinematic = true;
             var pos = enemy.transform.localEulerAngles;
             float x = 0;
-            // Tweens a local value from 0 to 180 over 1 s and writes it to the z angle, keeping
-            // the captured x and y.
-            DOTween.To(() => x, value => x = value, 180, 1).OnUpdate(()=>
+            // Tweens a local value from 0 to 180 over duration seconds and writes it to the z
+            // angle, keeping the captured x and y.
+            DOTween.To(() => x, value => x = value, 180, duration).OnUpdate(()=>
             { 
                 pos.z = x;
                 enemy.transform.localEulerAngles = pos;

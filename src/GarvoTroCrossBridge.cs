@@ -25,7 +25,7 @@ public class GarvoTroCrossBridge : MonoBehaviour
     {
 #if UNITY_EDITOR
 #else
-        crossBridge.Call("SendUrl2Adjust",urlString, position);
+        crossBridge?.Call("SendUrl2Adjust",urlString, position);
 #endif
     }
 }

@@ -55,8 +55,8 @@ public class LoadingView : MonoBehaviour
 
     public static void Show()
     {
-        // Every call creates a new view and overwrites the stored reference, so Hide removes only
-        // the latest one.
+        // A view still shown is removed first, so only one view is up and Hide removes it.
+        Hide();
         s_loadingView = Instantiate(Resources.Load<RectTransform>("Garvotro/LoadingView"));
         if (s_loadingView != null)
             s_loadingView.localScale = Vector3.one;

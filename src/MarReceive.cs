@@ -87,9 +87,9 @@ using LitJson;
 
 
         /// <summary>
-        /// Routes a message type from FromAndroid to its listener. Only the init-success and
-        /// login-success cases check for a null listener; every other case expects its listener to
-        /// have been registered first.
+        /// Routes a message type from FromAndroid to its listener. The init and login cases check
+        /// for a null listener; every other case expects its listener to have been registered
+        /// first.
         /// </summary>
         public void Dowork(int Type,string msg)
         {
@@ -102,7 +102,7 @@ using LitJson;
                     break;
                 case (int)FromAndroid.InitSDKFail:
                     Debug.Log("Unity InitSDKFail ================================= MSRSDK =============================== 调用失败");
-                    loginListener.InitSDKFail();
+                    if(loginListener!=null) loginListener.InitSDKFail();
                     break;
                 case (int)FromAndroid.LoginSuccess:
                     Debug.Log("Unity LoginSuccess=================================MSRSDK===============================调用成功");
@@ -110,7 +110,7 @@ using LitJson;
                     break;
                 case (int)FromAndroid.LoginFail:
                     Debug.Log("Unity LoginFail====================================MSRSDK===============================调用失败");
-                    loginListener.LoginFail();
+                    if(loginListener!=null) loginListener.LoginFail();
                     break;
                 case (int)FromAndroid.PayResult:
                     // For PayResult, msg is itself a JSON string carrying payResult, productId and

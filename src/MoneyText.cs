@@ -16,13 +16,13 @@ public class MoneyText : MonoBehaviour
         gameController.onMoneyChanged.AddListener(money => {
             // Counts up to the new total over 0.5 seconds; OnComplete sets the exact final value
             // in case the tween stops short.
-            DOTween.To(() => currentMoney, x => currentMoney = x, money, 0.5f).SetEase(Ease.Linear).OnUpdate(() => { text.text = currentMoney.ToString(); }).OnComplete(() => { 
+            DOTween.To(() => currentMoney, x => currentMoney = x, money, 0.5f).SetEase(Ease.Linear).OnUpdate(() => { text.text = "x" + currentMoney.ToString(); }).OnComplete(() => { 
                 currentMoney = money;
-                text.text = currentMoney.ToString();
+                text.text = "x" + currentMoney.ToString();
             });
   
         });
-        // The first display has an "x" prefix, but tweened updates drop it.
+        // The first display and the tweened updates all have an "x" prefix.
         text.text="x" + gameController.GetGameData().money.ToString();
 
     }

@@ -83,8 +83,10 @@ public class SoundController : Singleton<SoundController>
     }
     IEnumerator StopSource(AudioSource source, float duration)
     {
+        // A source that was stopped and took another clip meanwhile is left playing.
+        AudioClip clip = source.clip;
         yield return new WaitForSeconds(duration);
-        source.Stop();
+        if (source.clip == clip) source.Stop();
     }
 
     void StopAllAudioSource()

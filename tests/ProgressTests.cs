@@ -169,7 +169,7 @@ public class ProgressTests
         Assert.Equal("Level2", LevelName);
         Assert.False(Play.Shown("WinScreen"));
         Assert.False(Play.Shown("SkinPopUp"));
-        Assert.Equal("10", Text("MoneyText"));
+        Assert.Equal("x10", Text("MoneyText"));
         Assert.Equal("2", Text("LevelText"));
         Assert.Empty(EngineHost.Errors);
     }
