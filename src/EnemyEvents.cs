@@ -341,8 +341,6 @@ public class EnemyEvents : MonoBehaviour
             {
                 KillAvatar();
                 _ragdollController.UpwardForceForAllParts(gameObject, 30f);
-                // KillAvatar has already stopped the patrol tweens that would drag the ragdoll along.
-                StopWalkingTween();
             }
         }
 
