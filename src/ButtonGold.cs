@@ -38,9 +38,9 @@ public class ButtonGold : ButtonController
     {
         
         base.SetAllVariables();
-        foreach (LevelBaseController.LevelButtons o in levelBase.buttons)
+        foreach (LevelBaseController.LevelButtons button in levelBase.buttons)
         {
-            if (o.type == ButtonType.COIN)
+            if (button.type == ButtonType.COIN)
             {
                 gold = levelBase.GetComponentInChildren<GoldController>();
                 // Reads the ParticleSystem before the null check, so a level without a

@@ -37,19 +37,19 @@ public class ButtonGravity : ButtonController
     public void ReverGravity()
     {
         // Every enemy is flagged before all of them are ragdolled.
-        foreach (var iterator in EnemyController.Instance.enemies)
+        foreach (var enemy in EnemyController.Instance.enemies)
         {
-            iterator.gravited = true;
+            enemy.gravited = true;
         }
 
-        float physicX = 0f;
+        float gravityY = 0f;
 
         _enemyController.SetAllEnemiesRagdoll(true);
         // Ramps global gravity from 0 up to +9.8 (upward) over one second. Nothing here restores
         // it.
-        DOTween.To(() => physicX, x => physicX = x, 9.8f, 1f).OnUpdate(() =>
+        DOTween.To(() => gravityY, x => gravityY = x, 9.8f, 1f).OnUpdate(() =>
         {
-            Physics.gravity = new Vector3(0, physicX, 0);
+            Physics.gravity = new Vector3(0, gravityY, 0);
         });
     }
 }

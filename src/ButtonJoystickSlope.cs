@@ -34,16 +34,16 @@ public class ButtonJoystickSlope : ButtonController
         {
             mousePos = Input.mousePosition;
             var delta = mousePos - mouseStartPos;
-            float k = delta.x;
-            if (k > maxSpeed)
+            float deltaX = delta.x;
+            if (deltaX > maxSpeed)
             {
-                k = maxSpeed;
+                deltaX = maxSpeed;
             }
-            if (k < -maxSpeed)
+            if (deltaX < -maxSpeed)
             {
-                k = -maxSpeed;
+                deltaX = -maxSpeed;
             }
-            deltaTouchX += k;
+            deltaTouchX += deltaX;
 
             // Example: 540 px accumulated on a 1080 px wide screen gives 0.5, then clamped to
             // ±maximumInputRange.

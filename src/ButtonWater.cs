@@ -48,12 +48,12 @@ public class ButtonWater : ButtonController
                     waterSurface.transform.DOLocalMoveY(9.5f, 1f);
 
                     waterSurface.gameObject.AddComponent<BoxCollider>();
-                    var x =waterSurface.gameObject.AddComponent<Rigidbody>();
+                    var surfaceBody =waterSurface.gameObject.AddComponent<Rigidbody>();
                     // A kinematic body lets the moving surface push dynamic objects without being
                     // pushed back. Speculative detection lets it catch contacts a fast rise would
                     // otherwise skip past.
-                    x.isKinematic = true;
-                    x.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
+                    surfaceBody.isKinematic = true;
+                    surfaceBody.collisionDetectionMode = CollisionDetectionMode.ContinuousSpeculative;
 
                 }
 

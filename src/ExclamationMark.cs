@@ -16,7 +16,7 @@ public class ExclamationMark : MonoBehaviour
         image = GetComponent<Image>();
         image.enabled = CanPurchaseSkin();
 
-        gameController.onMoneyChanged.AddListener((int xd) => { image.enabled = CanPurchaseSkin(); });
+        gameController.onMoneyChanged.AddListener((int money) => { image.enabled = CanPurchaseSkin(); });
     }
 
     /// <summary>

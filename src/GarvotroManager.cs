@@ -37,9 +37,9 @@ public class GarvotroManager : Garvotro.GameLogic.JPSingletonMonoBehaviour<Garvo
         // The game pauses while the video plays; both callback branches resume it, as does a video
         // that does not start, and only a true first argument runs completed.
         TimeScaler.Pause();
-        if (!SDK.Instance.Video(AReward.ADStructure((a, b) =>
+        if (!SDK.Instance.Video(AReward.ADStructure((success, operValue) =>
         {
-            if (a)
+            if (success)
             {
                 completed.Invoke();
                 TimeScaler.Resume();

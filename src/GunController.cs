@@ -32,28 +32,28 @@ public class GunController : MonoBehaviour
         // over another 0.1 s.
         transform.DOMove(transform.position - (transform.forward * 0.4f), 0.1f).OnComplete(() => transform.DOMove(startPos, 0.1f));
         
-        GameObject gameObject=Instantiate(cannon, shootPoint.transform.position, Quaternion.identity);
-        gameObject.tag = "Cannon";
-       var cannonBall= gameObject.GetComponent<CannonBallController>();
+        GameObject ball=Instantiate(cannon, shootPoint.transform.position, Quaternion.identity);
+        ball.tag = "Cannon";
+       var cannonBall= ball.GetComponent<CannonBallController>();
        cannonBall.isKiller = killer;
        if (cannonBall.isKiller)
        {
-           gameObject.layer = layer ;
+           ball.layer = layer ;
        }
        else
        {
-           gameObject.layer = layer;
+           ball.layer = layer;
        }
        
-       Rigidbody rigidbody =  gameObject.AddComponent<Rigidbody>();
+       Rigidbody rigidbody =  ball.AddComponent<Rigidbody>();
        // Continuous detection keeps a fast ball from passing through thin colliders between
        // physics steps.
        rigidbody.collisionDetectionMode = CollisionDetectionMode.Continuous;
        rigidbody.mass = 1000;
-       gameObject.AddComponent<SphereCollider>().isTrigger = killer;
-       rigidbody.velocity = base.gameObject.transform.forward * speed;
+       ball.AddComponent<SphereCollider>().isTrigger = killer;
+       rigidbody.velocity = transform.forward * speed;
        // The ball is removed 1 s after spawning, whether or not it hit anything.
-       Destroy(gameObject,1f);
+       Destroy(ball,1f);
         
         
     }

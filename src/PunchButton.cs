@@ -37,9 +37,9 @@ public class PunchButton : ButtonController
     protected override void SetAllVariables()
     {
         base.SetAllVariables();
-        foreach (LevelBaseController.LevelButtons o in levelBase.buttons)
+        foreach (LevelBaseController.LevelButtons button in levelBase.buttons)
         {
-            if (o.type == ButtonType.PUNCH)
+            if (button.type == ButtonType.PUNCH)
             {
                 // punchMachine is only set when the level lists a PUNCH button; without one,
                 // Activate throws on null.
