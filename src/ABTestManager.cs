@@ -156,7 +156,7 @@ public class ABTestManager : JPSingletonMonoBehaviour<ABTestManager>
 
         // Reduced to 0..9999 for comparison with calValuePercent: a hash of 123456 becomes 3456,
         // below 5000, so the group is A.
-        hashResult = (ulong)(hashResult % 10000UL);
+        hashResult = hashResult % (ulong)calValuePercent;
 
         Debug.Log("客户端分组了，值 : " + hashResult);
 

@@ -104,15 +104,13 @@ public class GameController : Singleton<GameController>
         GarvotroAnalyticsManager.Instance.LogEventByGarvotro("Basic", "click", "Start");
         if (!isGameStarted)
         {
-            {
-                onStart?.Invoke();
-                isGameStarted = true;
-                Debug.Log(onStart);
-                // Asks for a review on the third level, once, guarded by a player-prefs flag.
-                if ((GetLevel() + 1) == 3 && GarvotroUtils.IfFirstCheckPlayerPrefs("firstAppraise"))
-                    ReviewView.Show(true);
-                Singleton<DeskController>.Instance.isEnterFail = true;
-            }
+            onStart?.Invoke();
+            isGameStarted = true;
+            Debug.Log(onStart);
+            // Asks for a review on the third level, once, guarded by a player-prefs flag.
+            if ((GetLevel() + 1) == 3 && GarvotroUtils.IfFirstCheckPlayerPrefs("firstAppraise"))
+                ReviewView.Show(true);
+            Singleton<DeskController>.Instance.isEnterFail = true;
         }
         else
         {

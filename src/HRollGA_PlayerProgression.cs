@@ -42,12 +42,12 @@ public class HRollGA_PlayerProgression : Singleton<HRollGA_PlayerProgression>
             Debug.Log("This level start data is already sent");
             return;}
         
-        Debug.Log("Sending level start event. Level Index: " + (levelIndex).ToString());
+        Debug.Log("Sending level start event. Level Index: " + levelIndex.ToString());
         // In debug builds with muteInDebug the event is neither sent nor recorded, so release
         // behaviour is unaffected.
         if (muteInDebug && Debug.isDebugBuild) return;
 
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "Level " + (levelIndex).ToString());
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "Level " + levelIndex.ToString());
         
         gameController.GetGameData().AddLevelEvent(levelIndex, GameData.EventType.Start);
     }
@@ -59,12 +59,12 @@ public class HRollGA_PlayerProgression : Singleton<HRollGA_PlayerProgression>
     {
         levelIndex += 1;
         
-        Debug.Log("Sending level fail event. Level Index: " + (levelIndex).ToString());
+        Debug.Log("Sending level fail event. Level Index: " + levelIndex.ToString());
  
 
         if (muteInDebug && Debug.isDebugBuild) return;
 
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "Level " + (levelIndex).ToString());
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "Level " + levelIndex.ToString());
 
         gameController.GetGameData().AddLevelEvent(levelIndex, GameData.EventType.Fail);
 
@@ -83,12 +83,12 @@ public class HRollGA_PlayerProgression : Singleton<HRollGA_PlayerProgression>
             Debug.Log("This level end data is already sent");
             return;}
         
-        Debug.Log("Sending level end event. Level Index: " + (levelIndex).ToString());
+        Debug.Log("Sending level end event. Level Index: " + levelIndex.ToString());
 
 
         if (muteInDebug && Debug.isDebugBuild) return;
 
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "Level " + (levelIndex).ToString());
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "Level " + levelIndex.ToString());
 
         gameController.GetGameData().AddLevelEvent(levelIndex, GameData.EventType.End);
     }

@@ -20,9 +20,7 @@ public class MagnetController : MonoBehaviour
 
     void GetMetalsOnLevel()
     {
-        _metalMovements = null;
-        // Includes inactive children only if they are active; the list covers this level's current
-        // metal pieces.
+        // Active metal pieces only, under the level base this magnet was given.
         _metalMovements = _levelBaseController.GetComponentsInChildren<MetalMovement>();
     }
 
@@ -35,12 +33,9 @@ public class MagnetController : MonoBehaviour
             {
                 Rigidbody metalRb = metal.gameObject.GetComponent<Rigidbody>();
                 Vector3 lookAt = transform.position - metal.gameObject.transform.position;
-                {
-                    // Speed grows with distance; a piece 3 units away with speed 2 moves at 6
-                    // units per second and slows to zero at the magnet.
-                    metalRb.velocity = lookAt*speed;
-   
-                }
+                // Speed grows with distance; a piece 3 units away with speed 2 moves at 6
+                // units per second and slows to zero at the magnet.
+                metalRb.velocity = lookAt*speed;
             }
         }
     }

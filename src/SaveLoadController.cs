@@ -49,7 +49,7 @@ public class SaveLoadController : MonoBehaviour
             // null rather than an exception.
             try
             {
-                data = ((GameData) binaryFormatter.Deserialize(file));
+                data = (GameData)binaryFormatter.Deserialize(file);
             }
             catch (System.Exception e)
             {

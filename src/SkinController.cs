@@ -255,9 +255,9 @@ public class SkinController : Singleton<SkinController>
         List<SkinType> skinOptions = new List<SkinType>();
 
         //Skins that player dont have
-        foreach (var item in System.Enum.GetValues(typeof(SkinType)))
+        foreach (SkinType item in System.Enum.GetValues(typeof(SkinType)))
         {
-            if (!gameController.IsSkinUnlocked((SkinType)item)) skinOptions.Add((SkinType)item);
+            if (!gameController.IsSkinUnlocked(item)) skinOptions.Add(item);
         }
 
         // Each random award raises the coin price by 100, whether paid with coins or an ad.
