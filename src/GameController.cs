@@ -62,19 +62,21 @@ public class GameController : Singleton<GameController>
         // No save yet: this builds fresh data stamped with the app version, plus the skin table.
         if (gameData == null)
         {
-            gameData = new GameData();
-            gameData.version = Application.version;
-            CreateSkinDictionary();
+            MakeFreshGameData();
         }
         else
         {
             if (clearDataForOldVersions && gameData.version != Application.version)
             {
-                gameData = new GameData();
-                gameData.version = Application.version;
-                CreateSkinDictionary();
+                MakeFreshGameData();
             }
         }
+    }
+    private void MakeFreshGameData()
+    {
+        gameData = new GameData();
+        gameData.version = Application.version;
+        CreateSkinDictionary();
     }
     private void CreateSkinDictionary()
     {
@@ -321,9 +323,7 @@ public class GameController : Singleton<GameController>
     public virtual void CreateNewGameData()
     {
         ClearSaveData();
-        gameData = new GameData();
-        gameData.version = Application.version;
-        CreateSkinDictionary();
+        MakeFreshGameData();
         SaveGame();
     }
     public int GetMoneyPerLevel()
